@@ -148,20 +148,22 @@ public class JobTests
     [Fact]
     public void ObstacleMovesAndTurnsOnWallsAndLongLinesButDestroysShortOnes()
     {
+        void HitLineEndingAt(string y)
+        {
+            foreach (string command in new[] { "down -6 -2", "drag -6 " + y, "up", "hit Obstacle Line(Clone)" })
+            {
+                Level.Run(command);
+            }
+        }
+
         Play("hit Obstacle Wall");
         Assert.Equal(new Vector2(-2, 0), Body("Obstacle").velocity);
 
-        Level.Run("down -6 -2");
-        Level.Run("drag -6 -1.9");
-        Level.Run("up");
-        Level.Run("hit Obstacle Line(Clone)");
+        HitLineEndingAt("-1.9");
         Assert.Empty(Lines());
         Assert.Equal(new Vector2(-2, 0), Body("Obstacle").velocity);
 
-        Level.Run("down -6 -2");
-        Level.Run("drag -6 -1");
-        Level.Run("up");
-        Level.Run("hit Obstacle Line(Clone)");
+        HitLineEndingAt("-1");
         Assert.Single(Lines());
         Assert.Equal(new Vector2(2, 0), Body("Obstacle").velocity);
     }
