@@ -12,6 +12,8 @@ public static class Level
     public const string Commands =
         "commands: down X Y | drag X Y | up | key N | start | reset | erase | move NAME X Y | hit A B | enter A B";
 
+    private static readonly string[] Colours = { "Red", "Green", "Blue" };
+
     public static void Load()
     {
         Host.Clear();
@@ -47,7 +49,7 @@ public static class Level
 
         var drawers = new[] { ('R', Color.red, "Red"), ('G', Color.green, "Green"), ('B', Color.blue, "Blue") }
             .Select(d => Drawer(d.Item1, d.Item2, d.Item3 + "Drawer", line, bounciness)).ToArray();
-        var labels = new[] { "Red", "Green", "Blue" }.Select(n => Place(n, 0, 0).AddComponent<TextMeshProUGUI>()).ToArray();
+        var labels = Colours.Select(n => Place(n, 0, 0).AddComponent<TextMeshProUGUI>()).ToArray();
 
         var winText = Place("WinText", 0, 0);
         winText.AddComponent<TextMeshProUGUI>();
@@ -125,9 +127,8 @@ public static class Level
     {
         var ball = GameObject.Find("Ball");
         var flyer = GameObject.Find("Flyer");
-        var drawer = new[] { "Red", "Green", "Blue" }.FirstOrDefault(n => GameObject.Find(n + "Drawer") != null);
-        var meters = new[] { "Red", "Green", "Blue" }
-            .Select(n => GameObject.Find(n + "Meter").GetComponent<RectTransform>().sizeDelta.y.ToString("0.0", CultureInfo.InvariantCulture));
+        var drawer = Colours.FirstOrDefault(n => GameObject.Find(n + "Drawer") != null);
+        var meters = Colours.Select(n => GameObject.Find(n + "Meter").GetComponent<RectTransform>().sizeDelta.y.ToString("0.0", CultureInfo.InvariantCulture));
         var winText = GameObject.Find("WinText");
         return $"ball {(Vector2)ball.transform.position} {(ball.GetComponent<Rigidbody2D>().isKinematic ? "kinematic" : "moving")} tries {ball.GetComponent<BallController>().tries}"
             + $" | drawer {drawer ?? "none"} | meters {string.Join(" ", meters)} | lines {GameObject.FindGameObjectsWithTag("Line").Length}"
