@@ -39,22 +39,19 @@ public class BallController : MonoBehaviour
 
     private void OnCollisionEnter2D(Collision2D collision)
     {
-        // Touching a layer 11 body counts as a failed try and sends every listener back to its
-        // start state.
+        // Touching a layer 11 body fails the try that StartEvent counted and sends every listener
+        // back to its start state.
         if (collision.gameObject.layer == 11)
         {
-            tries++;
             EventBus.Publish(new ResetEvent());
         }
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        // Entering a layer 16 trigger counts as a failed try in the same way as a layer 11
-        // collision.
+        // Entering a layer 16 trigger fails the try in the same way as a layer 11 collision.
         if (collision.gameObject.layer == 16)
         {
-            tries++;
             EventBus.Publish(new ResetEvent());
         }
     }

@@ -69,6 +69,7 @@ public class GameController : MonoBehaviour
     {
         // The win state stays set until the next ResetEvent.
         levelWon = true;
+        isInGame = false;
 
         redDrawer.SetActive(false);
         blueDrawer.SetActive(false);
@@ -84,16 +85,20 @@ public class GameController : MonoBehaviour
 
     public void LevelReset(ResetEvent e)
     {
-        // After a win, a reset restores the initial green setup and hides the win text; otherwise
-        // the current drawer stays active.
+        // After a win, a reset restores the initial green setup, its label and the keys, and hides
+        // the win text; otherwise the current drawer stays active.
         if(levelWon)
         {
             levelWon=false;
+            isInGame = true;
 
             redDrawer.SetActive(false);
             blueDrawer.SetActive(false);
             greenDrawer.SetActive(true);
             winText.SetActive(false);
+            green.color = Color.green;
+            red.color = Color.white;
+            blue.color = Color.white;
         }
     }
 }

@@ -83,6 +83,8 @@ public class JobTests
         Assert.Null(Find("WinText"));
         Assert.NotNull(Find("GreenDrawer"));
         Assert.Null(Find("BlueDrawer"));
+        Assert.Equal(Color.green, Find("Green").GetComponent<TextMeshProUGUI>().color);
+        Assert.Equal(Color.white, Find("Blue").GetComponent<TextMeshProUGUI>().color);
     }
 
     [Fact]
@@ -99,13 +101,13 @@ public class JobTests
     public void SpikesAndLaserCountATryAndResetTheLevel()
     {
         Play("start", "move Ball 0 -5", "hit Ball Spikes");
-        Assert.Equal(2, Tries());
+        Assert.Equal(1, Tries());
         Assert.True(Body("Ball").isKinematic);
         Assert.Equal(new Vector3(-8, 4, 0), Find("Ball").transform.position);
 
         Level.Run("start");
         Level.Run("enter Ball Laser");
-        Assert.Equal(4, Tries());
+        Assert.Equal(2, Tries());
         Assert.True(Body("Ball").isKinematic);
     }
 
@@ -114,11 +116,13 @@ public class JobTests
     {
         Play("start", "hit Ball Spikes", "start", "move Ball 8 -5", "enter Ball Goal");
 
-        Assert.Equal("Level passed in 3 tries!", Find("WinText").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("Level passed in 2 tries!", Find("WinText").GetComponent<TextMeshProUGUI>().text);
         Assert.Null(Find("GreenDrawer"));
 
         Level.Run("enter Ball Goal");
-        Assert.Equal("Level passed in 3 tries!", Find("WinText").GetComponent<TextMeshProUGUI>().text);
+        Level.Run("key 3");
+        Assert.Equal("Level passed in 2 tries!", Find("WinText").GetComponent<TextMeshProUGUI>().text);
+        Assert.Null(Find("RedDrawer"));
     }
 
     [Fact]
