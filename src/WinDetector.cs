@@ -17,18 +17,17 @@ public class WinDetector : MonoBehaviour
     {
         if(collision.gameObject.layer==6 && !won)
         {
-            GameObject obj=collision.gameObject;
-            if (AllBall(collision))
+            if (IsWhollyInside(collision))
             {
                 // won stops repeated WinEvents while the ball stays inside, until the next
                 // ResetEvent.
-                EventBus.Publish(new WinEvent(obj.GetComponent<BallController>().tries));
+                EventBus.Publish(new WinEvent(collision.gameObject.GetComponent<BallController>().tries));
                 won = true;
             }
         }
     }
 
-    private bool AllBall(Collider2D other)
+    private bool IsWhollyInside(Collider2D other)
     {
         Bounds bounds = GetComponent<Collider2D>().bounds;
         Bounds check = other.bounds;
