@@ -29,7 +29,7 @@ public class DrawController : MonoBehaviour
         // The meter's height is scale times the remaining length, so with the defaults 16 * 6 = 96
         // when nothing is drawn.
         rectTransform.sizeDelta=new Vector2(rectTransform.sizeDelta.x, scale * maxLength);
-        EventBus.Subscribe<EraseEvent>(Reset);
+        EventBus.Subscribe<EraseEvent>(ResetDrawing);
     }
 
     private void Update()
@@ -109,7 +109,7 @@ public class DrawController : MonoBehaviour
         currCollider.points = currPoints.ToArray();
         rectTransform.sizeDelta = new Vector2(rectTransform.sizeDelta.x, scale * (maxLength - totalLength));
 
-        // Once the budget is spent, CanDraw returns false until Reset restores hasLine.
+        // Once the budget is spent, CanDraw returns false until ResetDrawing restores hasLine.
         if (totalLength >= maxLength)
         {
             hasLine = false;
@@ -118,12 +118,12 @@ public class DrawController : MonoBehaviour
 
     private Vector3[] ConvertToV3(List<Vector2> vector2List)
     {
-        Vector3[] Vector3s = new Vector3[vector2List.Count];
+        Vector3[] vector3s = new Vector3[vector2List.Count];
         for (int i = 0; i < vector2List.Count; i++)
         {
-            Vector3s[i] = new Vector3(vector2List[i].x, vector2List[i].y, 0f);
+            vector3s[i] = new Vector3(vector2List[i].x, vector2List[i].y, 0f);
         }
-        return Vector3s;
+        return vector3s;
     }
 
     private bool CanDraw()
@@ -159,7 +159,7 @@ public class DrawController : MonoBehaviour
         }
     }
 
-    private void Reset(EraseEvent e)
+    private void ResetDrawing(EraseEvent e)
     {
         totalLength = 0;
         hasLine = true;
@@ -172,8 +172,7 @@ public class DrawController : MonoBehaviour
     private void Erase()
     {
         // Every object tagged "Line" is destroyed, including lines from the other color drawers.
-        GameObject[] temp = GameObject.FindGameObjectsWithTag("Line");
-        foreach (GameObject obj in temp)
+        foreach (GameObject obj in GameObject.FindGameObjectsWithTag("Line"))
         {
             if(obj!=null)
                 Destroy(obj);
