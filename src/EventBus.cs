@@ -16,7 +16,7 @@ public class EventBus
         {
             // A copy is iterated so that callbacks may subscribe or unsubscribe during the publish
             // without changing the list being walked.
-            IList subscriptions = new List<Subscription<T>>(_topics[topic].Cast<Subscription<T>>());
+            List<Subscription<T>> subscriptions = new List<Subscription<T>>(_topics[topic].Cast<Subscription<T>>());
             List<Subscription<T>> defunct = new List<Subscription<T>>();
             foreach (Subscription<T> subscription in subscriptions)
             {
